@@ -300,7 +300,7 @@ public class AdWrapperManager : MonoBehaviour {
 					// An Audience Network interstitial grants the star only on the fortune wheel
 					// with a positive point value. isFinishedWatchingUnityAdVideo is cleared so
 					// VideoIsCompleted does not chain another interstitial.
-					if( pointWatchInterstitialBannerInsteadOfVideo > 0 && AppHelper.instance.currentMenu == MENU_LIST.ML_WHEEL_OF_FORTUNE ) {
+					if( GlobalHelper.instance.pointWatchInterstitialBannerInsteadOfVideo > 0 && AppHelper.instance.currentMenu == MENU_LIST.ML_WHEEL_OF_FORTUNE ) {
 						isFinishedWatchingUnityAdVideo = false;
 						isUsingBannerInsteadOfVideo = true;
 						VideoIsCompleted();

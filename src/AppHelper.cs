@@ -297,6 +297,7 @@ public class AppHelper : MonoBehaviour {
 
 	void ResetTimer() {
 		if(FacebookIsConnected() && !string.IsNullOrEmpty(UserHelper.instance.phoneNumber)) {
+			UserHelper.instance.UpdateUser(false);
 		}
 	}
 
@@ -436,6 +437,7 @@ public class AppHelper : MonoBehaviour {
 			objectLeaderboard.SetActive(true);
 			GeneralHelper.instance.ChangeColor(spriteButtonLeaderboard, activeMenuButtonColor);
 			FBAudienceNetwork.instance.ShowAdBanner();
+			FacebookManager.instance.GetScoresFromFacebook();
 			break;
 
 		case MENU_LIST.ML_CART:

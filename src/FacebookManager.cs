@@ -473,6 +473,7 @@ public class FacebookManager : MonoBehaviour
 	}
 
 	public void LoadProfilePic(){
+		StartCoroutine (LoadFacebookImage (UserHelper.instance.profilePic, AppHelper.instance.headerProfilePicture));
 	}
 
 	public void StopLoadingLeaderboardProfilePic(){

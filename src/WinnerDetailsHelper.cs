@@ -218,7 +218,7 @@ public class WinnerDetailsHelper : MonoBehaviour
 				offerScrollObjects[i].gameObject.SetActive(true);
 			}
 
-			for(int i = winnersListString.Count; i < offerScrollObjects.Length; i++)
+			for(int i = winnersList.Count; i < offerScrollObjects.Length; i++)
 			{
 				offerScrollObjects[i].gameObject.SetActive(false);
 			}
@@ -236,7 +236,7 @@ public class WinnerDetailsHelper : MonoBehaviour
 
 	void UpdateAllItemSet()
 	{
-		for(int i = 0; i < offerScrollObjects.Length; i++)
+		for(int i = 0; i < offerScrollObjects.Length && i < winnersList.Count; i++)
 		{
 			UpdateItemSet(offerScrollObjects[i], i);
 		}

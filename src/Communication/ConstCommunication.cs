@@ -36,6 +36,7 @@ namespace Communication
 		public const string VARIABLE_REQUEST_GET_EMAILS = "emls";
 		public const string VARIABLE_REQUEST_SETUP_NEWSLETTER = "stpnwsltr";
 		public const string VARIABLE_REQUEST_RESET_NEWSLETTER = "rstnwsltr";
+		public const string VARIABLE_REQUEST_TEST_SEND_CRON = "tstcron";
 		public const string VARIABLE_REQUEST_INV_FB_FRIEND = "invfbfrn";
 		public const string VARIABLE_REQUEST_GET_LEADERBOARD_PIC = "getldrp";
 		public const string VARIABLE_REQUEST_GET_FRIEND_LONGEST_TRAVEL = "gettrvl";
