@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text.Json;
 using Facebook.Unity;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
@@ -16,14 +17,20 @@ public class GameTest : IDisposable
 {
 	static readonly string root = Directory.CreateTempSubdirectory("wheel-tests").FullName;
 	static WebApplication server;
+	static IWebProxy sharedProxy;
 	static int players;
+	WebApplication ownServer;
+	int ids;
 	readonly TextWriter console = Console.Out;
 	protected StringWriter output = new StringWriter();
 	protected string fbId;
 
 	public GameTest()
 	{
-		if (server == null) server = StartServer(Path.Combine(root, "players.json"));
+		if (server == null) {
+			server = StartServer(Path.Combine(root, "players.json"));
+			sharedProxy = HttpClient.DefaultProxy;
+		}
 		players++;
 		fbId = "2000000000" + DateTime.Now.Ticks % 100000000 + players;
 		NewDevice("device-" + fbId);
@@ -35,8 +42,8 @@ public class GameTest : IDisposable
 		Start();
 	}
 
-	// A server of its own, e.g. on players that the test writes first; the app's requests go to the newest one.
-	protected static WebApplication StartServer(string playersFile)
+	// The app's requests go to the newest server started.
+	static WebApplication StartServer(string playersFile)
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
@@ -46,6 +53,31 @@ public class GameTest : IDisposable
 		app.StartAsync().Wait();
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
 		return app;
+	}
+
+	// A server of this test's own over these players; the app's requests go to it until SharedServer().
+	protected void OwnServer(params GameServer.Player[] known)
+	{
+		string path = Path.Combine(Application.persistentDataPath, "players.json");
+		GameServer.Store store = new GameServer.Store();
+		store.players.AddRange(known);
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, JsonSerializer.Serialize(store, new JsonSerializerOptions { IncludeFields = true }));
+		ownServer = StartServer(path);
+	}
+
+	protected static void SharedServer()
+	{
+		HttpClient.DefaultProxy = sharedProxy;
+	}
+
+	protected static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+	// A player the server already knows, on this phone, last seen now.
+	protected GameServer.Player Player(string fb, int points, int stars = 3)
+	{
+		return new GameServer.Player { id = ++ids, fbid = fb, name = "Pemain " + fb, phone = "081234567890", dvcid = "device-" + fb, points = points, stars = stars,
+			lastStar = Now, lastBonus = Now, bonusMult = 1 };
 	}
 
 	// Another phone: its own device id and save folder, signed out of Facebook.
@@ -118,7 +150,8 @@ public class GameTest : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
-		File.WriteAllText("/tmp/out-" + GetType().Name + players + ".txt", Output());
+		SharedServer();
+		ownServer?.StopAsync().Wait();
 		Assert.Empty(Host.exceptions);
 	}
 }
