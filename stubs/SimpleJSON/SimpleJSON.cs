@@ -24,13 +24,12 @@ namespace SimpleJSON
 
 		internal static JSONNode Wrap(JsonNode node)
 		{
-			return node is JsonArray ? new JSONArray(node) : node is JsonObject ? new JSONClass(node) : new JSONNode(node);
+			return node is JsonArray ? new JSONArray(node) : new JSONNode(node);
 		}
 
 		public JSONNode this[string key]
 		{
 			get { return Wrap(node is JsonObject obj && obj.TryGetPropertyValue(key, out JsonNode child) ? child : null); }
-			set { node[key] = value?.node?.DeepClone(); }
 		}
 
 		public JSONNode this[int index]
@@ -46,9 +45,7 @@ namespace SimpleJSON
 		public double AsDouble { get { return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0; } }
 		public float AsFloat { get { return (float)AsDouble; } }
 		public int AsInt { get { return (int)AsDouble; } }
-		public bool AsBool { get { return bool.TryParse(Value, out bool b) ? b : AsDouble != 0; } }
 		public JSONArray AsArray { get { return this as JSONArray; } }
-		public JSONClass AsObject { get { return this as JSONClass; } }
 
 		public override string ToString()
 		{
@@ -74,41 +71,11 @@ namespace SimpleJSON
 		{
 			return !(a == b);
 		}
-
-		public static implicit operator JSONNode(string s)
-		{
-			return new JSONNode(JsonValue.Create(s));
-		}
-
-		public static implicit operator string(JSONNode n)
-		{
-			return n?.Value;
-		}
 	}
 
 	public class JSONArray : JSONNode
 	{
-		public JSONArray() : base(new JsonArray())
-		{
-		}
-
 		internal JSONArray(JsonNode node) : base(node)
-		{
-		}
-
-		public void Add(JSONNode item)
-		{
-			((JsonArray)node).Add(item?.node?.DeepClone());
-		}
-	}
-
-	public class JSONClass : JSONNode
-	{
-		public JSONClass() : base(new JsonObject())
-		{
-		}
-
-		internal JSONClass(JsonNode node) : base(node)
 		{
 		}
 	}

@@ -92,16 +92,6 @@ namespace UnityEngine
 			return components.OfType<T>().ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
-		{
-			T found = GetComponent<T>();
-			foreach (Transform child in transform) {
-				if (found != null) break;
-				found = child.gameObject.GetComponentInChildren<T>();
-			}
-			return found;
-		}
-
 		public void SendMessage(string methodName, object value = null)
 		{
 			bool received = false;

@@ -99,10 +99,5 @@ namespace UnityEngine
 		{
 			return WebUtility.UrlEncode(s);
 		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return WebUtility.UrlDecode(s);
-		}
 	}
 }

@@ -6,8 +6,8 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeOutBack, spring, punch }
-	public enum LoopType { none, loop, pingPong }
+	public enum EaseType { linear }
+	public enum LoopType { none, loop }
 
 	Hashtable args;
 	string kind;
