@@ -115,7 +115,9 @@ public class GameServer
 		Player p = fbid == "" ? null : store.players.Find(x => x.fbid == fbid);
 		JsonObject answer = new JsonObject { ["status"] = "ok", ["time"] = now };
 		int maxStars = Int("maxStars");
-		List<Player> range = store.players.Where(x => ev == "emls" || ev == "stpnwsltr" ? x.id >= int.Parse(V("start")) && x.id <= int.Parse(V("end")) && !string.IsNullOrEmpty(x.email) : x.newsletter == 1).ToList();
+		// the players with an e-mail whose id is in the sent range, and those marked for the newsletter
+		List<Player> InRange() => store.players.Where(x => x.id >= int.Parse(V("start")) && x.id <= int.Parse(V("end")) && !string.IsNullOrEmpty(x.email)).ToList();
+		List<Player> Marked() => store.players.Where(x => x.newsletter == 1).ToList();
 
 		if (p == null && ev is "upduser" or "getspinnum" or "addstar" or "regenstar" or "dorate" or "swtchdvc" or "sharefb" or "rdmpls")
 			return Error("Data pemain tidak ditemukan.");
@@ -206,18 +208,20 @@ public class GameServer
 			answer["numbers"] = numbers;
 			break;
 		case "emls":
-			answer["emails"] = new JsonArray(range.Select(x => (JsonNode)x.email).ToArray());
+			answer["emails"] = new JsonArray(InRange().Select(x => (JsonNode)x.email).ToArray());
 			break;
 		case "stpnwsltr":
+			List<Player> range = InRange();
 			range.ForEach(x => x.newsletter = 1);
 			message = range.Count + " email disiapkan untuk newsletter.";
 			break;
 		case "rstnwsltr":
-			range.ForEach(x => x.newsletter = 0);
-			message = "Newsletter direset, " + range.Count + " email dihapus dari daftar kirim.";
+			List<Player> marked = Marked();
+			marked.ForEach(x => x.newsletter = 0);
+			message = "Newsletter direset, " + marked.Count + " email dihapus dari daftar kirim.";
 			break;
 		case "tstcron":
-			message = "Tes kirim newsletter: akan dikirim ke " + range.Count + " email.";
+			message = "Tes kirim newsletter: akan dikirim ke " + Marked().Count + " email.";
 			break;
 		default:
 			return Error("ERROR: Invalid request type");

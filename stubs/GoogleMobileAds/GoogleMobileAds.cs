@@ -5,13 +5,13 @@ using System.Collections;
 using UnityEngine;
 
 namespace GoogleMobileAds {
-	// Delivers the SDK's answers on the next frame, through a hidden object's coroutine.
+	// Delivers the SDK's answers on the next frame, through a hidden object's coroutine (the InMobi stand-in's too).
 	public class AdLoader : MonoBehaviour {
 		static AdLoader runner;
 
 		public static void Later(Action action) {
 			if (!runner) {
-				runner = new GameObject("AdMob").AddComponent<AdLoader>();
+				runner = new GameObject("AdLoader").AddComponent<AdLoader>();
 			}
 			runner.StartCoroutine(Run(action));
 		}

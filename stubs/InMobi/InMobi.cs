@@ -1,7 +1,6 @@
 // Stand-in for the InMobi SDK (InMobiAds.Api): an ad with a placement id loads on a later frame (OnAdReceived,
 // OnAdLoadSucceeded), one without fails (OnAdLoadFailed); Show prints what it showed. A banner shows when it loads.
 using System;
-using System.Collections;
 using UnityEngine;
 
 namespace InMobiAds.Api {
@@ -35,7 +34,7 @@ namespace InMobiAds.Api {
 		}
 
 		public void LoadAd() {
-			AdLoader.Later(() => {
+			GoogleMobileAds.AdLoader.Later(() => {
 				ready = !string.IsNullOrEmpty(id);
 				if (!ready) {
 					OnAdLoadFailed?.Invoke(this, new AdLoadFailedEventArgs { Error = "no placement id" });
@@ -78,23 +77,6 @@ namespace InMobiAds.Api {
 		}
 
 		public void SetEnableAutoRefresh(bool enable) {
-		}
-	}
-
-	// Delivers the SDK's answers on the next frame, through a hidden object's coroutine.
-	class AdLoader : MonoBehaviour {
-		static AdLoader runner;
-
-		public static void Later(Action action) {
-			if (!runner) {
-				runner = new GameObject("InMobi").AddComponent<AdLoader>();
-			}
-			runner.StartCoroutine(Run(action));
-		}
-
-		static IEnumerator Run(Action action) {
-			yield return null;
-			action();
 		}
 	}
 }
