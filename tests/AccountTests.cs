@@ -5,18 +5,12 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
 using Xunit;
 
 public class AccountTests : GameTest
 {
-	int Count(string text)
-	{
-		return Regex.Matches(Output(), Regex.Escape(text)).Count;
-	}
-
 	[Fact]
 	public void InfoSavesValidPhoneOnServerClearsInvalidAndCopiesReferralCode()
 	{
@@ -74,19 +68,34 @@ public class AccountTests : GameTest
 	}
 
 	[Fact]
-	public void WinnersListShowsTheRedeemWithMaskedPhoneAndOnlyThatBox()
+	public void WinnersListShowsTheRedeemsWithMaskedPhoneAndScrollsPastTheSixthRow()
 	{
-		OwnServer(Player(fbId, 12000));
+		OwnServer(Player(fbId, 40000));
 		RegisterAndClose();
-		Tap("AppHelper.RequestToSwitchMenu Cart", "AppHelper.RedeemPoint Redeem01", "AppHelper.ConfirmAnswer Yes");
-		Assert.True(Until(() => User.points == 7000));
+		Tap("AppHelper.RequestToSwitchMenu Trophy", "AppHelper.RefreshWinnersList");
+		Assert.True(Until(() => WinnerDetailsHelper.instance.winnersIsSet));
+		Tap("WinnerWrapContent.WrapContent");
+		Tap("AppHelper.RequestToSwitchMenu Cart", "AppHelper.RedeemPoint Redeem02", "AppHelper.ConfirmAnswer Yes");
+		Assert.True(Until(() => User.points == 30000));
 		Tap("AppHelper.RequestToSwitchMenu Trophy", "AppHelper.RefreshWinnersList");
 		WinnerItemHelper[] boxes = WinnerDetailsHelper.instance.offerScrollObjects;
 		Assert.True(Until(() => boxes[0].gameObject.activeSelf));
 		Assert.Equal("Pemain " + fbId, boxes[0].textWinnerName.text);
 		Assert.Equal("08123456****", boxes[0].textWinnerPhone.text);
-		Assert.Equal("PULSA RP. 5,000", boxes[0].textOfferName.text);
+		Assert.Equal("PULSA RP. 10,000", boxes[0].textOfferName.text);
 		Assert.All(boxes.Skip(1), b => Assert.False(b.gameObject.activeSelf));
+
+		for (int points = 25000; points >= 0; points -= 5000) {
+			Tap("AppHelper.RequestToSwitchMenu Cart", "AppHelper.RedeemPoint Redeem01", "AppHelper.ConfirmAnswer Yes");
+			Assert.True(Until(() => User.points == points));
+		}
+		Tap("AppHelper.RequestToSwitchMenu Trophy", "AppHelper.RefreshWinnersList");
+		Assert.True(Until(() => boxes[5].gameObject.activeSelf));
+		Assert.All(boxes, b => Assert.Equal("PULSA RP. 5,000", b.textOfferName.text));
+		Tap("WinnerWrapContent.WrapContent");
+		Assert.Equal("PULSA RP. 10,000", boxes[0].textOfferName.text);
+		Tap("WinnerWrapContent.WrapContent");
+		Assert.Equal("PULSA RP. 5,000", boxes[1].textOfferName.text);
 	}
 
 	[Fact]

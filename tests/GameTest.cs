@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Facebook.Unity;
 using Microsoft.AspNetCore.Builder;
 using UnityEngine;
@@ -120,6 +121,11 @@ public class GameTest : IDisposable
 	protected string Output()
 	{
 		return output.ToString();
+	}
+
+	protected int Count(string text)
+	{
+		return Regex.Matches(Output(), Regex.Escape(text)).Count;
 	}
 
 	protected string Screen()

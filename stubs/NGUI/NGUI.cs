@@ -31,22 +31,31 @@ public class UIScrollView : MonoBehaviour
 {
 }
 
-// Calls UpdateItem for each child at Start and whenever the host scrolls the list.
+// Calls UpdateItem for each child at Start; a scroll drags the list up by one row.
 public class UIWrapContent : MonoBehaviour
 {
 	public int itemSize = 100;
 
 	protected virtual void Start()
 	{
-		WrapContent();
+		for (int i = 0; i < transform.childCount; i++) UpdateItem(transform.GetChild(i), i);
 	}
 
 	protected virtual void UpdateItem(Transform item, int index)
 	{
 	}
 
+	// The row that leaves the top moves below the last row; nothing moves while the scroll view above is disabled.
 	public void WrapContent()
 	{
-		for (int i = 0; i < transform.childCount; i++) UpdateItem(transform.GetChild(i), i);
+		UIScrollView scrollView = transform.parent == null ? null : transform.parent.GetComponent<UIScrollView>();
+		if (transform.childCount == 0 || (scrollView != null && !scrollView.enabled)) return;
+		int top = 0;
+		for (int i = 1; i < transform.childCount; i++) {
+			if (transform.GetChild(i).localPosition.y > transform.GetChild(top).localPosition.y) top = i;
+		}
+		Transform item = transform.GetChild(top);
+		item.localPosition -= new Vector3(0, transform.childCount * itemSize, 0);
+		UpdateItem(item, top);
 	}
 }
