@@ -191,9 +191,9 @@ public class FBAudienceNetwork : MonoBehaviour {
 			Debug.Log("========= Native ad loaded.");
 			isNativeLoaded = true;
 
-			// Passes an empty string in the third slot; the loaded native ad's fields are handed
+			// The click link is the native indication; the loaded native ad's fields are handed
 			// to AdWrapperManager, which must already exist.
-			AdHelper a = new AdHelper (nativeAd.IconImageURL, nativeAd.CoverImageURL, string.Empty, nativeAd.Title, nativeAd.SocialContext, nativeAd.CallToAction);
+			AdHelper a = new AdHelper (nativeAd.IconImageURL, nativeAd.CoverImageURL, linkNativeIndication, nativeAd.Title, nativeAd.SocialContext, nativeAd.CallToAction);
 			AdWrapperManager.instance.AddNewNativeAd (a);
 		};
 		nativeAd.NativeAdDidFailWithError = delegate(string error) {

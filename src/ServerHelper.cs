@@ -76,6 +76,9 @@ public class ServerHelper : MonoBehaviour {
 	void Send(ConnectionServer conn) {
 		string errMsg = "";
 		conn.time = Time.time;
+		if(conn.eventName == eventRequestedPreviously) {
+			eventRequestedPreviously = "";
+		}
 		conn.connection.getRequest(conn.eventName, requestData[conn], ref errMsg);
 		if(!string.IsNullOrEmpty(errMsg)) {
 			Debug.Log("request " + conn.eventName + " : " + errMsg);
@@ -155,7 +158,7 @@ public class ServerHelper : MonoBehaviour {
 	// the answer: {"status":"ok"|"error", "message", "time", "user", and the event's own values}
 	void HandleAnswer(string eventName, JSONNode json) {
 		if(json["status"].Value == "error") {
-			// closing the pop-up sends it again (AppHelper.ClosePopUpBox)
+			// closing the pop-up sends it again, once (AppHelper.ClosePopUpBox; Send clears the name)
 			eventRequestedPreviously = eventName;
 			AppHelper.instance.OpenWarningPopUpBox("MOHON MAAF!", json["message"].Value);
 			return;

@@ -50,6 +50,9 @@ public class ServicesTests : GameTest
 		Tap("FBAudienceNetwork.CreateNative");
 		Assert.True(Until(() => AdWrapperManager.instance.adList.Count == 2));
 		Assert.Single(banner.bannerContentList, c => c.webUrl == FBAudienceNetwork.instance.linkNativeIndication);
+		Tap("pause", "resume");
+		Assert.True(Until(() => banner.bannerContentList.Count(c => c.title == "Promo Pulsa Hemat") == 2));
+		Assert.All(banner.bannerContentList.Where(c => c.title == "Promo Pulsa Hemat"), c => Assert.Equal(FBAudienceNetwork.instance.linkNativeIndication, c.webUrl));
 	}
 
 	[Fact]
@@ -121,17 +124,29 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
-	public void ClosingAnErrorPopUpSendsTheRequestAgain()
+	public void ClosingAnErrorPopUpSendsTheRequestAgainOnce()
 	{
 		RegisterAndClose();
 		OwnServer();
+		IWebProxy own = HttpClient.DefaultProxy, dead = new WebProxy("http://127.0.0.1:1");
 		Assert.Equal("Data pemain tidak ditemukan.", Answer("UserHelper.RateApp"));
 		Assert.True(App.popupTextCurrentPoints.text == "MOHON MAAF!" && !App.popupObjectButtonReload.activeSelf);
 		Assert.Equal("dorate", ServerHelper.instance.eventRequestedPreviously);
-		SharedServer();
-		After("AppHelper.ClosePopUpBox", () => App.objectPopUpBox.activeSelf);
-		Assert.StartsWith("Terima kasih atas rating", App.popupTextAddedPoints.text);
+		HttpClient.DefaultProxy = dead;
+		After("AppHelper.ClosePopUpBox", () => App.popupObjectButtonReload.activeInHierarchy);
 		Assert.Equal("", ServerHelper.instance.eventRequestedPreviously);
+		Tap("AppHelper.CancelPopUpBox", "wait 0.5");
+		Assert.False(App.objectPopUpBox.activeSelf);
+		Assert.Equal(2, Count("request : dorate"));
+
+		HttpClient.DefaultProxy = own;
+		Assert.Equal("Data pemain tidak ditemukan.", Answer("UserHelper.RateApp"));
+		HttpClient.DefaultProxy = dead;
+		After("AppHelper.ClosePopUpBox", () => App.popupObjectButtonReload.activeInHierarchy);
+		SharedServer();
+		After("AppHelper.RetryPopUpBox", () => App.objectPopUpBox.activeSelf);
+		Assert.StartsWith("Terima kasih atas rating", App.popupTextAddedPoints.text);
+		Assert.Equal(5, Count("request : dorate"));
 		Assert.Equal(5, User.stars);
 	}
 
