@@ -82,7 +82,7 @@ public class WheelTests : GameTest
 		Assert.False(Wheel.wheelIsSpinning);
 		Assert.Equal("UPDATE APLIKASI!", App.popupTextCurrentPoints.text);
 		Assert.Equal(2, User.stars);
-		Assert.Single(Output().Split("request : getspinnum").Skip(1));
+		Assert.Equal(1, Count("request : getspinnum"));
 	}
 
 	[Fact]
