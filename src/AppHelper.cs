@@ -871,9 +871,9 @@ public class AppHelper : MonoBehaviour {
 		if(isRequestingToConnectToFb)
 			return;
 		
-		isRequestingToConnectToFb = true;
 		if(!FacebookIsConnected())
 		{
+			isRequestingToConnectToFb = true;
 			Debug.Log("fb isn't connected");
 			FacebookManager.instance.ConnectFb();
 		}
@@ -963,6 +963,7 @@ public class AppHelper : MonoBehaviour {
 		screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply();
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		string destination = Path.Combine(Application.persistentDataPath, "Kabut Dunia");
 		File.WriteAllBytes(destination, dataToSave);
 		

@@ -18,6 +18,8 @@ public class FacebookManager : MonoBehaviour
 
 	string lastResponseFb;
 
+	List<Coroutine> leaderboardImageLoads = new List<Coroutine>();
+
 	public bool isLogginIn;
 
 	void Awake ()
@@ -106,8 +108,7 @@ public class FacebookManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs after every login attempt, so the cached token must exist before the user id is read
-	/// here.
+	/// Runs once logged in, so the cached token exists when the user id is read here.
 	/// </summary>
 	public void ActionAfterFbLogin(){
 		AppHelper.instance.UpdateInitFacebookConnected ();
@@ -145,8 +146,8 @@ public class FacebookManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The text recorded here is only logged in debug mode; the post-login step runs for error,
-	/// cancel and success alike.
+	/// The text recorded here is only logged in debug mode; the post-login step runs once logged in,
+	/// else the connect request is over and may be made again.
 	/// </summary>
 	public void FbLoginCallback(IResult result) {
 
@@ -160,7 +161,11 @@ public class FacebookManager : MonoBehaviour
 			lastResponseFb = "Login was successful!";
 		}
 
-		ActionAfterFbLogin ();
+		if (FB.IsLoggedIn) {
+			ActionAfterFbLogin ();
+		} else {
+			AppHelper.instance.isRequestingToConnectToFb = false;
+		}
 
 		if (AppHelper.instance.isBeingDebugged) {
 			Debug.Log ("last response : " + lastResponseFb);
@@ -219,12 +224,12 @@ public class FacebookManager : MonoBehaviour
 			if (string.Compare (rawResult, string.Empty) != 0) {
 
 				if(rawResult.Contains("\r")){
-					rawResult.Replace ("\r", string.Empty);
+					rawResult = rawResult.Replace ("\r", string.Empty);
 				}
 
 				// clean up
 				if(rawResult.Contains("\t")){
-					rawResult.Replace ("\t", string.Empty);
+					rawResult = rawResult.Replace ("\t", string.Empty);
 				}
 
 				JSONNode json = JSON.Parse(rawResult);
@@ -331,17 +336,17 @@ public class FacebookManager : MonoBehaviour
 		string rawResult = result.RawResult;
 		
 		// Stops earlier leaderboard picture downloads before starting new ones.
-		StopCoroutine ("LoadLeaderboardFacebookImage");
+		StopLoadingLeaderboardProfilePic ();
 		
 		if (string.Compare (rawResult, string.Empty) != 0) {
 			
 			if(rawResult.Contains("\r")){
-				rawResult.Replace ("\r", string.Empty);
+				rawResult = rawResult.Replace ("\r", string.Empty);
 			}
 			
 			// clean up
 			if(rawResult.Contains("\t")){
-				rawResult.Replace ("\t", string.Empty);
+				rawResult = rawResult.Replace ("\t", string.Empty);
 			}
 			
 			JSONNode json = JSON.Parse(rawResult);
@@ -366,7 +371,7 @@ public class FacebookManager : MonoBehaviour
 					// int.Parse throws if the score field is empty or not a whole number.
 					AppHelper.instance.UpdateRank (k, theName, int.Parse (theScore));
 					
-					StartCoroutine (LoadLeaderboardFacebookImage ("https://graph.facebook.com/" + theId + "/picture?width=80&height=80", AppHelper.instance.rankProfilePic, k));
+					leaderboardImageLoads.Add (StartCoroutine (LoadLeaderboardFacebookImage ("https://graph.facebook.com/" + theId + "/picture?width=80&height=80", AppHelper.instance.rankProfilePic, k)));
 				}
 			}
 		}
@@ -381,12 +386,12 @@ public class FacebookManager : MonoBehaviour
 			
 			// clean up
 			if(rawResult.Contains("\r")){
-				rawResult.Replace ("\r", string.Empty);
+				rawResult = rawResult.Replace ("\r", string.Empty);
 			}
 			
 			// clean up
 			if(rawResult.Contains("\t")){
-				rawResult.Replace ("\t", string.Empty);
+				rawResult = rawResult.Replace ("\t", string.Empty);
 			}
 			
 			JSONNode json = JSON.Parse(rawResult);
@@ -429,12 +434,12 @@ public class FacebookManager : MonoBehaviour
 			
 			// clean up
 			if(rawResult.Contains("\r")){
-				rawResult.Replace ("\r", string.Empty);
+				rawResult = rawResult.Replace ("\r", string.Empty);
 			}
 			
 			// clean up
 			if(rawResult.Contains("\t")){
-				rawResult.Replace ("\t", string.Empty);
+				rawResult = rawResult.Replace ("\t", string.Empty);
 			}
 			
 			JSONNode json = JSON.Parse(rawResult);
@@ -453,7 +458,7 @@ public class FacebookManager : MonoBehaviour
 					string tempName = "" + jsonArray [k] ["name"].Value;
 
 					// get the fb pic url
-					string tempUrl = "" + jsonArray [k] ["url"].Value;
+					string tempUrl = "" + jsonArray [k] ["picture"] ["data"] ["url"].Value;
 					
 					Debug.Log ("temp id : " + tempId + ", name : " + tempName + ", url : " + tempUrl);
 					
@@ -477,7 +482,8 @@ public class FacebookManager : MonoBehaviour
 	}
 
 	public void StopLoadingLeaderboardProfilePic(){
-		StopCoroutine ("LoadLeaderboardProfilePic");
+		leaderboardImageLoads.ForEach (StopCoroutine);
+		leaderboardImageLoads.Clear ();
 	}
 
 	public void LoadLeaderboardProfilePic(int num, string pPicUrl){
@@ -502,6 +508,7 @@ public class FacebookManager : MonoBehaviour
 				Debug.Log ("--- texture : " + facebookTexture);
 				tex.mainTexture = facebookTexture;
 			} 
+			loader.Dispose ();
 			
 			// Waits one frame between attempts.
 			yield return 0;
@@ -525,6 +532,7 @@ public class FacebookManager : MonoBehaviour
 				texture[num].mainTexture = facebookTexture;
 				
 			} 
+			loader.Dispose ();
 			
 			yield return 0;
 		}

@@ -21,6 +21,13 @@ public class LoginTests : GameTest
 	[Fact]
 	public void SignInShowsProfileNameAndPicture()
 	{
+		System.Environment.SetEnvironmentVariable("FB_LOGIN", "cancel");
+		Tap("AppHelper.ConnectToFacebook");
+		System.Environment.SetEnvironmentVariable("FB_LOGIN", null);
+		Assert.Contains("Facebook: login cancelled", Output());
+		Assert.DoesNotContain("Exception", Output());
+		Assert.Equal("", User.fbId);
+
 		Tap("AppHelper.ConnectToFacebook");
 		Assert.True(Until(() => App.headerProfilePicture.mainTexture != null));
 		Assert.Equal(User.name, App.headerTextName.text);

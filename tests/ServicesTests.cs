@@ -167,6 +167,7 @@ public class ServicesTests : GameTest
 	{
 		RegisterAndClose();
 		TokenKeyCommunication token = App.GetComponent<TokenKeyCommunication>();
+		Environment.SetEnvironmentVariable("NETWORK_CONNECTION_TEST", "LimitedNATPunchthroughPortRestricted");
 		After("TokenKeyCommunication.requestTokenKey " + User.uId, token.isFinish);
 		string key = token.getTokenKey();
 		Assert.Equal(32, key.Length);
@@ -177,6 +178,9 @@ public class ServicesTests : GameTest
 		After("TokenKeyCommunication.requestTokenKey 999999", token.isFinish);
 		Assert.Equal(ConstCommunication.VARIABLE_ERROR_INVALID_USERID_PARAM, token.getTokenKey());
 		Assert.Contains("errMsg: " + ConstCommunication.VARIABLE_ERROR_INVALID_USERID_PARAM, After("TokenKeyCommunication.verifyTokenKey"));
+		Environment.SetEnvironmentVariable("NETWORK_CONNECTION_TEST", "Error");
+		Assert.Contains("errMsg: " + ConstCommunication.SERVER_CONNECTION_ERROR, After("TokenKeyCommunication.requestTokenKey " + User.uId));
+		Environment.SetEnvironmentVariable("NETWORK_CONNECTION_TEST", null);
 	}
 
 	[Fact]

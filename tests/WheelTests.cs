@@ -54,6 +54,12 @@ public class WheelTests : GameTest
 		Assert.Equal("menus: objectHome", Menus());
 		Tap("AppHelper.HideHeaderObjects");
 		Assert.Equal("menus: headerObjectButton objectHome", Menus());
+
+		// connected already: each tap goes to more stars
+		foreach (string m in new[] { "Info", "Home" }) {
+			Tap("AppHelper.RequestToSwitchMenu " + m, "AppHelper.ConnectToFacebook");
+			Assert.Equal(MENU_LIST.ML_MORE_STARS, App.currentMenu);
+		}
 	}
 
 	[Fact]

@@ -8,7 +8,7 @@ namespace Communication
 		public const string VARIABLE_ERROR_INVALID_PARAMS_LIST = "ERROR: Invalid params list";
 		public const string SERVER_CONNECTION_ERROR = "ERROR: Cannot Connect to Server";
 
-		public const string SERVER_BASE_URL = "http://www.rewards-server.example/wreward/";
+		public const string SERVER_BASE_URL = "https://www.rewards-server.example/wreward/";
 		public const string SERVER_URL_TOKEN = SERVER_BASE_URL + "token.php?";
 		public const string SERVER_URL_INDEX = SERVER_BASE_URL + "index_wheel.php";
 

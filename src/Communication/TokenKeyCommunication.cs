@@ -10,7 +10,7 @@ namespace Communication
 
 		public void requestTokenKey(string userid, ref string errMsg)
 		{
-			if(Network.TestConnection() != ConnectionTesterStatus.PublicIPIsConnectable) 
+			if(Network.TestConnection() == ConnectionTesterStatus.Error) 
 			{
 				errMsg = ConstCommunication.SERVER_CONNECTION_ERROR;
 				return;
@@ -33,7 +33,7 @@ namespace Communication
 
 		public void verifyTokenKey(string userid, string tokenKey, ref string errMsg)
 		{
-			if(Network.TestConnection() != ConnectionTesterStatus.PublicIPIsConnectable) 
+			if(Network.TestConnection() == ConnectionTesterStatus.Error) 
 			{
 				errMsg = ConstCommunication.SERVER_CONNECTION_ERROR;
 				return;

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): a plain sign-in service for the account named by the settings
 // FB_USER_ID, FB_USER_NAME, FB_USER_EMAIL, FB_USER_BIRTHDAY, FB_USER_GENDER. Graph API calls are answered here;
 // scores are kept in the file FB_SCORES_FILE (fb-scores.json) so players who play one after another share them.
+// With FB_LOGIN=cancel the player cancels the login prompt.
 // Every callback runs at once.
 using System;
 using System.Collections.Generic;
@@ -47,6 +48,11 @@ namespace Facebook.Unity {
 
 		public static void LogInWithReadPermissions(IEnumerable<string> scope, Action<IResult> callback) {
 			string id = Setting("FB_USER_ID", "100000000000001");
+			if (Setting("FB_LOGIN", "") == "cancel") {
+				Debug.Log("Facebook: login cancelled");
+				callback(new Result { Cancelled = true, RawResult = new JsonObject { ["cancelled"] = true }.ToJsonString() });
+				return;
+			}
 			permissions = scope;
 			IsLoggedIn = true;
 			AccessToken.CurrentAccessToken = new AccessToken { UserId = id, TokenString = "token-" + id };

@@ -156,8 +156,9 @@ namespace UnityEngine
 
 	public static class Network
 	{
-		// The device is taken to be online; a request that cannot be answered fails on its own.
-		public static ConnectionTesterStatus TestConnection() { return ConnectionTesterStatus.PublicIPIsConnectable; }
+		// The setting NETWORK_CONNECTION_TEST names the answer (PublicIPIsConnectable when unset); a request that cannot
+		// be answered fails on its own.
+		public static ConnectionTesterStatus TestConnection() { return Enum.Parse<ConnectionTesterStatus>(Environment.GetEnvironmentVariable("NETWORK_CONNECTION_TEST") ?? "PublicIPIsConnectable"); }
 	}
 
 	public class HideInInspector : Attribute
