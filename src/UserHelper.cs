@@ -164,8 +164,9 @@ public class UserHelper : MonoBehaviour
 		profilePic = picUrl;
 
 		if (!string.IsNullOrEmpty (bday)) {
-			// Convert.ToDateTime throws if the birthday text cannot be parsed.
-			dob = System.Convert.ToDateTime (bday);
+			// Facebook's MM/dd/yyyy, read the same in every culture. Convert.ToDateTime throws if the
+			// birthday text cannot be parsed.
+			dob = System.Convert.ToDateTime (bday, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -1,4 +1,5 @@
 // Jobs 1 to 3: the start, the Facebook sign-in and the registration.
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -28,7 +29,14 @@ public class LoginTests : GameTest
 		Assert.DoesNotContain("Exception", Output());
 		Assert.Equal("", User.fbId);
 
+		// a birthday from Facebook on a phone in Indonesian
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("id-ID");
+		System.Environment.SetEnvironmentVariable("FB_USER_BIRTHDAY", "12/25/1990");
 		Tap("AppHelper.ConnectToFacebook");
+		CultureInfo.CurrentCulture = culture;
+		System.Environment.SetEnvironmentVariable("FB_USER_BIRTHDAY", null);
+		Assert.Equal(new System.DateTime(1990, 12, 25), User.dob);
 		Assert.True(Until(() => App.headerProfilePicture.mainTexture != null));
 		Assert.Equal(User.name, App.headerTextName.text);
 		Assert.StartsWith("Pemain", User.name);
