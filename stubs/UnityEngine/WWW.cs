@@ -39,7 +39,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static HttpClient client;
 		static IWebProxy clientProxy;
@@ -93,6 +93,12 @@ namespace UnityEngine
 				picture.LoadImage(bytes);
 				return picture;
 			}
+		}
+
+		// Drops the answer, as the engine's Dispose frees the request's memory.
+		public void Dispose()
+		{
+			data = new byte[0];
 		}
 
 		public static string EscapeURL(string s)
