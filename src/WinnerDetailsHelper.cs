@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using SimpleJSON;
 
 public class WinnerDetailsHelper : MonoBehaviour 
@@ -170,7 +171,7 @@ public class WinnerDetailsHelper : MonoBehaviour
 
 			for(int i = 0; i < winnersListDouble.Count; i += 3)
             {
-                double winnerFinalBid = double.Parse(winnersListDouble[i].Value);
+                double winnerFinalBid = double.Parse(winnersListDouble[i].Value, CultureInfo.InvariantCulture);
 
                 string winnerPhone = "0" + winnersListDouble[i+1].Value;
                 if(winnerPhone.Length > 4)
@@ -178,7 +179,7 @@ public class WinnerDetailsHelper : MonoBehaviour
                     winnerPhone = winnerPhone.Substring(0, winnerPhone.Length-4) + "****";
                 }
 
-                string winnerPrice =  "PULSA RP. " + GeneralHelper.instance.FormatDisplayValue(float.Parse(winnersListDouble[i+2].Value));
+                string winnerPrice =  "PULSA RP. " + GeneralHelper.instance.FormatDisplayValue(float.Parse(winnersListDouble[i+2].Value, CultureInfo.InvariantCulture));
 
 				string winnerName = winnersListString[index*increment].Value;
 				string offerName = winnersListString[index*increment + 1].Value;
@@ -252,6 +253,8 @@ public class WinnerDetailsHelper : MonoBehaviour
 
 	public IEnumerator LoadBannerImage(string imageUrl, UITexture texture, int num, bool isCoverImage)
 	{
+		// The entry is taken now, as a refresh while the image loads changes what num points at.
+		TheWinners winner = winnersList[num];
 		Texture2D bannerTexture = null;
 
 		do 
@@ -267,15 +270,21 @@ public class WinnerDetailsHelper : MonoBehaviour
 
 				if(isCoverImage)
 				{
-					winnersList[num].cachedTexture = bannerTexture;
+					winner.cachedTexture = bannerTexture;
 				}
 				else 
 				{
-					winnersList[num].cachedIconTexture = bannerTexture;
+					winner.cachedIconTexture = bannerTexture;
 				}
 			}
 
-			yield return 0;
+			loader.Dispose();
+
+			// A failed load waits before the next try, so a broken link is not asked for every frame.
+			if(bannerTexture == null)
+			{
+				yield return new WaitForSeconds(5f);
+			}
 
 		} while (bannerTexture == null);
 	}

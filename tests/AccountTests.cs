@@ -96,6 +96,13 @@ public class AccountTests : GameTest
 		Assert.Equal("PULSA RP. 10,000", boxes[0].textOfferName.text);
 		Tap("WinnerWrapContent.WrapContent");
 		Assert.Equal("PULSA RP. 5,000", boxes[1].textOfferName.text);
+
+		// A native entry kept through a refresh: its broken image link is asked for once, not every frame.
+		Assert.True(Until(() => FBAudienceNetwork.instance.nativeAd != null));
+		LinkCounter broken = new LinkCounter("http://ads.example/broken.jpg");
+		WinnerDetailsHelper.instance.winnersList.Add(new TheWinners("Iklan", "", "", 0, 0, 0, "", broken.link, FBAudienceNetwork.instance.linkNativeIndication, ""));
+		Tap("AppHelper.RefreshWinnersList", "wait 2");
+		Assert.Equal(1, broken.count);
 	}
 
 	[Fact]
@@ -203,5 +210,31 @@ public class AccountTests : GameTest
 		Assert.True(Until(() => File.Exists(file) && !App.isTakingScreenshot));
 		Assert.Contains("Facebook: posted to me/photos", Output());
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
+	}
+}
+
+// Goes between the app and the current proxy, counting the requests for one link.
+class LinkCounter : IWebProxy
+{
+	readonly IWebProxy proxy = HttpClient.DefaultProxy;
+	public readonly string link;
+	public int count;
+	public ICredentials Credentials { get; set; }
+
+	public LinkCounter(string link)
+	{
+		this.link = link;
+		HttpClient.DefaultProxy = this;
+	}
+
+	public Uri GetProxy(Uri uri)
+	{
+		if (uri.ToString() == link) count++;
+		return proxy.GetProxy(uri);
+	}
+
+	public bool IsBypassed(Uri uri)
+	{
+		return proxy.IsBypassed(uri);
 	}
 }
