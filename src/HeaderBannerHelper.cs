@@ -82,12 +82,12 @@ public class HeaderBannerHelper : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Refreshes a slot only when its title or body differ, so an unchanged entry keeps its running
-	/// image load.
+	/// Refreshes a slot only when the list has an entry for it and its title or body differ, so an
+	/// unchanged entry keeps its running image load.
 	/// </summary>
 	void UpdateBannerContent(GameObject obj, int itemHelperNum) {
 		HeaderBannerItem bannerItem = obj.GetComponent<HeaderBannerItem>();
-		if (bannerItem != null) {
+		if (bannerItem != null && itemHelperNum < bannerContentList.Count) {
 			if (string.Compare(bannerItem.textTitle.text, bannerContentList[itemHelperNum].title) != 0 || 
 			    string.Compare(bannerItem.textBody.text, bannerContentList[itemHelperNum].body) != 0) {
 				// Pending downloads are stopped so a late image cannot land on the new content.
@@ -108,8 +108,6 @@ public class HeaderBannerHelper : MonoBehaviour {
 					FBAudienceNetwork.instance.nativeAd.ProcessImpressionExternal ();
 				GeneralHelper.instance.ChangeText(bannerItem.textTitle, bannerContentList[itemHelperNum].title);
 			   	GeneralHelper.instance.ChangeText(bannerItem.textBody, bannerContentList[itemHelperNum].body);
-				if (bannerContentList[itemHelperNum].webUrl.Contains(FBAudienceNetwork.instance.linkNativeIndication))
-					FBAudienceNetwork.instance.nativeAd.ProcessImpressionExternal();
 				bannerItem.textSponsored.gameObject.SetActive(isFacebookAd);
 				bannerItem.textAction.gameObject.SetActive(isFacebookAd);
 				bannerItem.textLink = bannerContentList[itemHelperNum].webUrl;
@@ -130,6 +128,7 @@ public class HeaderBannerHelper : MonoBehaviour {
 						GeneralHelper.instance.ChangeSprite(bannerItem.spriteImageLocal, bannerContentList[itemHelperNum].logoImageUrl, false);
 					}
 				} else {
+					bannerItem.spriteImageLocal.gameObject.SetActive (false);
 					bannerItem.spriteImage.mainTexture = null;
 				}
 				
@@ -168,8 +167,8 @@ public class HeaderBannerHelper : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Retries until a texture loads, with no limit on attempts. The loop only ends on success or
-	/// through StopCoroutine.
+	/// Retries every 5 seconds until a texture loads, with no limit on attempts. The loop only ends
+	/// on success or through StopCoroutine.
 	/// </summary>
 	public IEnumerator LoadBannerImage(string logoImageUrl, UITexture texture, int num) {
 		Texture2D bannerTexture = null;
@@ -180,7 +179,9 @@ public class HeaderBannerHelper : MonoBehaviour {
 				bannerTexture = loader.texture;
 				texture.mainTexture = bannerTexture;
 			}
-			yield return 0;
+			loader.Dispose();
+			// A failed load waits before the next try, so a broken link is not asked for every frame.
+			if (bannerTexture == null) yield return new WaitForSeconds(5f);
 		} while(bannerTexture == null);
 	}
 }

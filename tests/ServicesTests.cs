@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using Communication;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +34,7 @@ public class ServicesTests : GameTest
 	{
 		HeaderBannerHelper banner = HeaderBannerHelper.instance;
 		HeaderBannerItem[] slots = banner.bannerContentObject.Select(o => o.GetComponent<HeaderBannerItem>()).ToArray();
+		banner.UpdateBannerList(JSON.Parse("[]").AsArray);
 		RegisterAndClose();
 		Assert.True(Until(() => banner.bannerContentList.Any(c => c.webUrl == FBAudienceNetwork.instance.linkNativeIndication && c.title == "Promo Pulsa Hemat")));
 		Assert.Equal(new[] { "PULSA GRATIS", "IG @SAMPLE_REWARDS" }, slots.Select(s => s.textTitle.text));
@@ -53,6 +55,18 @@ public class ServicesTests : GameTest
 		Tap("pause", "resume");
 		Assert.True(Until(() => banner.bannerContentList.Count(c => c.title == "Promo Pulsa Hemat") == 2));
 		Assert.All(banner.bannerContentList.Where(c => c.title == "Promo Pulsa Hemat"), c => Assert.Equal(FBAudienceNetwork.instance.linkNativeIndication, c.webUrl));
+
+		// Scrolling stopped: a broken logo link is asked for once, not every frame; an ad put in a slot logs one impression.
+		banner.maxTimeToScroll = banner.currentTimeToScroll = 1000;
+		Tap("wait 1");
+		LinkCounter broken = new LinkCounter("http://www.rewards-server.example/wreward/broken.jpg");
+		banner.UpdateBannerList(JSON.Parse("[\"" + broken.link + "\", \"n/a\", \"Rusak\", \"Logo rusak\", \"http://links.example/rusak\"]").AsArray);
+		Tap("wait 2");
+		Assert.Equal(1, broken.count);
+		int impressions = Count("Native ad logged impression");
+		banner.UpdateBannerList(JSON.Parse("[]").AsArray);
+		Assert.Equal("Promo Pulsa Hemat", slots[0].textTitle.text);
+		Assert.Equal(impressions + 1, Count("Native ad logged impression"));
 	}
 
 	[Fact]
