@@ -95,6 +95,7 @@ namespace UnityEngine
 			}
 		}
 
+		// Drops the answer, as the engine's Dispose frees the request's memory.
 		public void Dispose()
 		{
 			data = new byte[0];
