@@ -510,8 +510,10 @@ public class FacebookManager : MonoBehaviour
 			} 
 			loader.Dispose ();
 			
-			// Waits one frame between attempts.
-			yield return 0;
+			// A failed load waits 5 seconds before the next try, so a broken link is not asked for every frame.
+			if (facebookTexture == null) {
+				yield return new WaitForSeconds (5f);
+			}
 		}
 	}
 	
@@ -534,7 +536,9 @@ public class FacebookManager : MonoBehaviour
 			} 
 			loader.Dispose ();
 			
-			yield return 0;
+			if (facebookTexture == null) {
+				yield return new WaitForSeconds (5f);
+			}
 		}
 	}
 	
