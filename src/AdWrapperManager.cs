@@ -277,7 +277,7 @@ public class AdWrapperManager : MonoBehaviour {
 			return true;
 		}
 
-		Advertisement.Initialize( "rewardedVideo" );
+		InitUnityAd ();
 		if (Advertisement.IsReady("rewardedVideo")) {
 			var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);
@@ -327,7 +327,7 @@ public class AdWrapperManager : MonoBehaviour {
 	}
 
 	public void ShowSkippableAd() {
-        Advertisement.Initialize("video");
+        InitUnityAd ();
 		if (Advertisement.IsReady("video")) {
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show ("video", options);
@@ -356,9 +356,9 @@ public class AdWrapperManager : MonoBehaviour {
 	public void VideoIsCompleted() {
 		switch( AppHelper.instance.currentMenu ) {
 			case MENU_LIST.ML_WHEEL_OF_FORTUNE:
-				// isUsingBannerInsteadOfVideo is passed through and never cleared here, so it
-				// stays true for later rewards once it has been set.
+				// isUsingBannerInsteadOfVideo marks only this reward; it is cleared once sent.
 				ServerHelper.instance.DBAddStar( UserHelper.instance.fbId, isUsingBannerInsteadOfVideo );
+				isUsingBannerInsteadOfVideo = false;
 				if( isFinishedWatchingUnityAdVideo ) {
 					RequestInterstitialAd();
 				}

@@ -271,6 +271,8 @@ public class AdmobManager : MonoBehaviour {
 		else {
 			interstitialAd.Show ();
 			admobInterstitialLoaded = false;
+			// A shown interstitial cannot load another ad; the next check creates a new one.
+			interstitialAd = null;
 		}
 	} // end
 	
@@ -312,6 +314,7 @@ public class AdmobManager : MonoBehaviour {
 		else {
 			interstitialAdTop.Show ();
 			admobInterstitialTopLoaded = false;
+			interstitialAdTop = null;
 		}
 	} // end
 	

@@ -229,8 +229,13 @@ public class InMobiManager : MonoBehaviour {
 	{
 		print("HandleAdLoadFailed event received with message: " + args.Error);
 		// Handle exception event here
-		CreateRewardedVideo ();
-		rewardedVideoAd.LoadAd ();
+		StartCoroutine (RetryLoadingRewardedVideo ());
+	}
+
+	IEnumerator RetryLoadingRewardedVideo(){
+		// A new video ad needs its handlers again, so it is requested the same way as the first.
+		yield return new WaitForSeconds (timeBetweenFailedRequest);
+		RequestRewardBasedVideo ();
 	}
 
 	public void HandleAdDisplayed(object sender, EventArgs args)

@@ -7,6 +7,7 @@ using System.Net.Http;
 using System.Text.Json.Nodes;
 using Communication;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class ServicesTests : GameTest
@@ -81,14 +82,35 @@ public class ServicesTests : GameTest
 		Assert.Equal(new[] { fan.fbBannerId, fan.fbInterstitialId, fan.fbNativeId }, new[] { "banner", "interstitial", "native" }.Select(k => (string)s["fan"][k]));
 		Assert.Equal((string)s["inmobi"]["interstitial"], InMobiManager.instance.interstitialId);
 
-		fan.maxTimeToRefreshNativeAd = fan.currentTimeSinceLastBannerCreationAttempt = 0.1f;
-		Tap("wait 0.2", "AppHelper.RequestToSwitchMenu Info", "wait 0.2", "AppHelper.RequestToSwitchMenu Cart", "wait 0.2", "AppHelper.RequestToSwitchMenu Info", "wait 0.2");
+		fan.maxTimeToRefreshNativeAd = fan.currentTimeSinceLastBannerCreationAttempt = fan.currentTimeSinceLastInterstitialCreationAttempt = 0.1f;
+		Tap("wait 0.2", "AppHelper.RequestToSwitchMenu Info", "wait 0.2", "AppHelper.RequestToSwitchMenu Cart", "wait 0.2", "AppHelper.RequestToSwitchMenu Info", "wait 0.2",
+			"AppHelper.RequestToSwitchMenu Cart", "wait 0.2", "AppHelper.RequestToSwitchMenu Info", "wait 0.2");
 		string o = Output();
 		foreach (string shown in new[] { "InMobi interstitial shown: " + s["inmobi"]["interstitial"], "AdMob interstitial shown: " + s["admob"]["interstitial"],
 			"AdMob interstitial shown: " + s["admob"]["interstitialTop"], "Audience Network interstitial shown: " + s["fan"]["interstitial"],
 			"InMobi banner shown: " + s["inmobi"]["banner"], "AdMob bottom banner shown: " + s["admob"]["banner"], "AdMob top banner shown: " + s["admob"]["bannerTop"],
 			"Audience Network banner shown at y 0: " + s["fan"]["banner"] })
 			Assert.Contains(shown, o);
+		// a shown AdMob interstitial is used up: the next one is a new object
+		Assert.True(Count("AdMob interstitial shown: " + s["admob"]["interstitial"]) > 1);
+
+		// a failed InMobi video is requested again, with its handlers, after the retry time
+		string failed = "HandleAdLoadFailed event received with message: no placement id";
+		Tap("InMobiManager.RequestRewardBasedVideo", "wait 0.3");
+		Assert.Equal(1, Count(failed));
+		InMobiManager.instance.videoRewardedId = "1000000000003";
+		Host.Frame(22f);
+		Tap("wait 0.3");
+		Assert.Contains("InMobi rewarded video shown: 1000000000003", After("InMobiManager.ShowRewardBasedVideo"));
+
+		// an interstitial in place of a missing video is a banner reward; a later video is not
+		Tap("AppHelper.RequestToSwitchMenu ButtonWoF", "AppHelper.ClosePopUpBox");
+		Assert.True(Until(fan.IsInterstitialLoaded));
+		Advertisement.isSupported = Advertisement.isInitialized = false;
+		string fallback = After("AppHelper.WatchVideo");
+		Advertisement.isSupported = true;
+		Assert.Contains("banner=1", fallback);
+		Assert.Contains("banner=0", After("AppHelper.WatchVideo"));
 	}
 
 	[Fact]

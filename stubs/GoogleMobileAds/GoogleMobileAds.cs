@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads (AdMob) SDK: an ad with a unit id loads on a later frame and fires OnAdLoaded,
-// one without fails with OnAdFailedToLoad; Show prints what it showed.
+// one without fails with OnAdFailedToLoad; Show prints what it showed. A shown interstitial is used: it loads no other ad.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -44,7 +44,7 @@ namespace GoogleMobileAds.Api {
 
 	public class InterstitialAd {
 		protected string id, kind = "interstitial";
-		bool loaded;
+		bool loaded, used;
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
@@ -53,6 +53,10 @@ namespace GoogleMobileAds.Api {
 		}
 
 		public void LoadAd(AdRequest request) {
+			if (used) {
+				Debug.Log("AdMob " + kind + " objects can only be used once: " + id);
+				return;
+			}
 			GoogleMobileAds.AdLoader.Later(() => {
 				loaded = !string.IsNullOrEmpty(id);
 				if (loaded) {
@@ -70,6 +74,7 @@ namespace GoogleMobileAds.Api {
 		public void Show() {
 			Debug.Log("AdMob " + kind + " shown: " + id);
 			loaded = false;
+			used = !(this is BannerView);
 		}
 	}
 
