@@ -134,8 +134,10 @@ public class AdmobManager : MonoBehaviour {
 	} // end
 
 	public void CreateBanner() {
-		// A new BannerView is made on each call. The previous one is replaced without being
-		// destroyed.
+		// A new BannerView is made on each call. The previous one is destroyed.
+		if( bannerView != null ) {
+			bannerView.Destroy();
+		}
 		bannerView = new BannerView( admobBannerId, AdSize.Banner, AdPosition.Bottom );
 		bannerView.OnAdLoaded += HandleOnAdLoaded;
 		bannerView.OnAdFailedToLoad += HandleOnAdFailedToLoad;
@@ -168,6 +170,9 @@ public class AdmobManager : MonoBehaviour {
 			return;
 		}
 
+		if( bannerViewTop != null ) {
+			bannerViewTop.Destroy();
+		}
 		bannerViewTop = new BannerView( admobBannerTopId, AdSize.Banner, AdPosition.Top );
 		bannerViewTop.OnAdLoaded += HandleOnAdTopLoaded;
 		bannerViewTop.OnAdFailedToLoad += HandleOnAdTopFailedToLoad;
@@ -209,6 +214,9 @@ public class AdmobManager : MonoBehaviour {
 	}
 
 	public void CreateInterstitial() {
+		if( interstitialAd != null ) {
+			interstitialAd.Destroy();
+		}
 		interstitialAd = new InterstitialAd( admobInterstitialId );
 		interstitialAd.OnAdLoaded += HandleOnInterstitialAdLoaded;
 		interstitialAd.OnAdFailedToLoad += HandleOnInterstitialAdFailedToLoad;
@@ -216,6 +224,9 @@ public class AdmobManager : MonoBehaviour {
 	}
 
 	public void CreateInterstitialTop() {
+		if( interstitialAdTop != null ) {
+			interstitialAdTop.Destroy();
+		}
 		interstitialAdTop = new InterstitialAd( admobInterstitialTopId );
 		interstitialAdTop.OnAdLoaded += HandleOnInterstitialAdTopLoaded;
 		interstitialAdTop.OnAdFailedToLoad += HandleOnInterstitialTopAdFailedToLoad;

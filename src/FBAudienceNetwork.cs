@@ -130,9 +130,11 @@ public class FBAudienceNetwork : MonoBehaviour {
 	}
 
 	public void CreateInterstitial(){
-		// Each call builds a new InterstitialAd and drops the reference to the previous one
-		// without disposing it.
+		// Each call builds a new InterstitialAd and disposes the previous one.
 		currentTimeSinceLastInterstitialCreationAttempt = maxTimeToRefreshNativeAd;
+		if (interstitialAd != null) {
+			interstitialAd.Dispose ();
+		}
 		interstitialAd = new InterstitialAd(fbInterstitialId);
 		interstitialAd.Register(gameObject);
 		interstitialAd.InterstitialAdDidLoad = delegate() {
@@ -163,8 +165,9 @@ public class FBAudienceNetwork : MonoBehaviour {
 		} else {
 			// Ad not ready
 			Debug.Log("Ad not loaded. Click load to request an ad.");
-			// Reached before any CreateInterstitial call, interstitialAd is still null here.
-			interstitialAd.LoadAd ();
+			// Reached before any CreateInterstitial call, interstitialAd is still null, so
+			// LoadInterstitial creates it.
+			LoadInterstitial ();
 			return false;
 		}
 	}
@@ -183,9 +186,13 @@ public class FBAudienceNetwork : MonoBehaviour {
 	public void CreateNative(){
 		Debug.Log ("create native ===================");
 		currentTimeSinceLastNativeCreationAttempt = maxTimeToRefreshNativeAd;
-		// Replacing nativeAd also changes what the load callback reads, since the delegate reads
-		// the field rather than a captured copy.
+		// The previous native ad is disposed; the load callback reads its own ad, not the field,
+		// which a later call may have replaced.
+		if (nativeAd != null) {
+			nativeAd.Dispose ();
+		}
 		nativeAd = new NativeAd (fbNativeId);
+		NativeAd loadingAd = nativeAd;
 		nativeAd.RegisterGameObjectForImpressionTest (gameObject, camera);
 		nativeAd.NativeAdDidLoad = delegate() {
 			Debug.Log("========= Native ad loaded.");
@@ -193,7 +200,7 @@ public class FBAudienceNetwork : MonoBehaviour {
 
 			// The click link is the native indication; the loaded native ad's fields are handed
 			// to AdWrapperManager, which must already exist.
-			AdHelper a = new AdHelper (nativeAd.IconImageURL, nativeAd.CoverImageURL, linkNativeIndication, nativeAd.Title, nativeAd.SocialContext, nativeAd.CallToAction);
+			AdHelper a = new AdHelper (loadingAd.IconImageURL, loadingAd.CoverImageURL, linkNativeIndication, loadingAd.Title, loadingAd.SocialContext, loadingAd.CallToAction);
 			AdWrapperManager.instance.AddNewNativeAd (a);
 		};
 		nativeAd.NativeAdDidFailWithError = delegate(string error) {
@@ -213,8 +220,10 @@ public class FBAudienceNetwork : MonoBehaviour {
 	}
 
 	public void LoadNative() {
-		// Requires CreateNative to have run first; nativeAd is null until then.
-		nativeAd.LoadAd ();
+		if (nativeAd == null) {
+			CreateNative ();
+		} else
+			nativeAd.LoadAd ();
 	}
 
 
@@ -251,8 +260,13 @@ public class FBAudienceNetwork : MonoBehaviour {
 			fbInterstitialServerId = theInterstitialId;
 			fbNativeId = theNativeId;
 			fbNativeServerId = theNativeId;
-			// The CreateBanner call is skipped if an older adView exists, so the new banner id
-			// takes effect only after Update disposes that view.
+			// The older adView is disposed and cleared first because CreateBanner returns early
+			// while adView is non-null.
+			if (adView != null) {
+				adView.Dispose ();
+				adView = null;
+			}
+			isAdviewLoaded = false;
 			CreateBanner ();
 			CreateInterstitial ();
 			CreateNative ();

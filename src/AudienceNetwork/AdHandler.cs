@@ -14,15 +14,17 @@ namespace AudienceNetwork
 
 		public void executeOnMainThread(System.Action action)
 		{
-			executeOnMainThreadQueue.Enqueue(action);
+			lock (executeOnMainThreadQueue)
+				executeOnMainThreadQueue.Enqueue(action);
 		}
 
 		void Update()
 		{
-			while (executeOnMainThreadQueue.Count > 0)
-			{
-				executeOnMainThreadQueue.Dequeue()();
-			}
+			lock (executeOnMainThreadQueue)
+				while (executeOnMainThreadQueue.Count > 0)
+				{
+					executeOnMainThreadQueue.Dequeue()();
+				}
 		}
 
 		public void removeFromParent()

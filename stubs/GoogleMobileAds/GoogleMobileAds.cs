@@ -1,5 +1,6 @@
 // Stand-in for the Google Mobile Ads (AdMob) SDK: an ad with a unit id loads on a later frame and fires OnAdLoaded,
-// one without fails with OnAdFailedToLoad; Show prints what it showed. A shown interstitial is used: it loads no other ad.
+// one without fails with OnAdFailedToLoad; Show prints what it showed. A shown interstitial, or a destroyed ad,
+// loads no other ad.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -75,6 +76,11 @@ namespace GoogleMobileAds.Api {
 			Debug.Log("AdMob " + kind + " shown: " + id);
 			loaded = false;
 			used = !(this is BannerView);
+		}
+
+		public void Destroy() {
+			Debug.Log("AdMob " + kind + " destroyed: " + id);
+			used = true;
 		}
 	}
 
