@@ -193,7 +193,8 @@ public class AccountTests : GameTest
 		Assert.True(Until(() => Count("\"rated\":1") >= 2));
 		Tap("wait 0.3");
 		Assert.Equal(3, User.stars);
-		Assert.Contains("sudah pernah memberi rating", App.popupTextAddedPoints.text);
+		// the two answers may come back in either order
+		Assert.Equal(1, Count("sudah pernah memberi rating"));
 	}
 
 	[Fact]
