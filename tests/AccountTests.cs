@@ -213,29 +213,3 @@ public class AccountTests : GameTest
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
 	}
 }
-
-// Goes between the app and the current proxy, counting the requests for one link.
-class LinkCounter : IWebProxy
-{
-	readonly IWebProxy proxy = HttpClient.DefaultProxy;
-	public readonly string link;
-	public int count;
-	public ICredentials Credentials { get; set; }
-
-	public LinkCounter(string link)
-	{
-		this.link = link;
-		HttpClient.DefaultProxy = this;
-	}
-
-	public Uri GetProxy(Uri uri)
-	{
-		if (uri.ToString() == link) count++;
-		return proxy.GetProxy(uri);
-	}
-
-	public bool IsBypassed(Uri uri)
-	{
-		return proxy.IsBypassed(uri);
-	}
-}

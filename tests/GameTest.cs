@@ -161,3 +161,29 @@ public class GameTest : IDisposable
 		Assert.Empty(Host.exceptions);
 	}
 }
+
+// Goes between the app and the current proxy, counting the requests for one link.
+class LinkCounter : IWebProxy
+{
+	readonly IWebProxy proxy = HttpClient.DefaultProxy;
+	public readonly string link;
+	public int count;
+	public ICredentials Credentials { get; set; }
+
+	public LinkCounter(string link)
+	{
+		this.link = link;
+		HttpClient.DefaultProxy = this;
+	}
+
+	public Uri GetProxy(Uri uri)
+	{
+		if (uri.ToString() == link) count++;
+		return proxy.GetProxy(uri);
+	}
+
+	public bool IsBypassed(Uri uri)
+	{
+		return proxy.IsBypassed(uri);
+	}
+}
