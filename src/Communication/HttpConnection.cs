@@ -43,7 +43,7 @@ namespace Communication
 			}
 		}
 
-		public void getRequest2(string url)
+		public void getRequestUrl(string url)
 		{
 			flag = false;
 
@@ -64,12 +64,10 @@ namespace Communication
 			}
 		}
 
-		public void blah()
+		public void testConnection()
 		{
 			try
 			{
-				WWWForm postdata = new WWWForm();
-			
 				www = new WWW("http://www.google.com");
 				StartCoroutine(WaitForCallBack());
 			}
