@@ -882,16 +882,16 @@ public class AppHelper : MonoBehaviour {
 	}
 
 	public void PostToTwitter() {
-		string uhh = "http://twitter.com/intent/tweet";  
+		string tweetUrl = "http://twitter.com/intent/tweet";  
     	string msg = "Main game bisa dapet pulsa gratis. Yuk unduh @sample_wheel_id di https://links.example/app";
-    	Application.OpenURL(uhh+"?text="+WWW.EscapeURL(msg));
+    	Application.OpenURL(tweetUrl+"?text="+WWW.EscapeURL(msg));
 
 	}
 
 	public void DoTweet(string message) {
 
-		string uhh = "http://twitter.com/intent/tweet";  
-    	Application.OpenURL(uhh+"?text="+WWW.EscapeURL(message));
+		string tweetUrl = "http://twitter.com/intent/tweet";  
+    	Application.OpenURL(tweetUrl+"?text="+WWW.EscapeURL(message));
 
 	}
 

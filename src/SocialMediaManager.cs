@@ -32,9 +32,9 @@ public class SocialMediaManager : MonoBehaviour
 	//Use this method for sending message
 	public void DoTweet(string message)
 	{
-		string WWW_URL = "http://twitter.com/intent/tweet";
+		string tweetUrl = "http://twitter.com/intent/tweet";
 		// The message is URL-escaped so spaces and symbols survive the query string.
-		Application.OpenURL(WWW_URL + "?text=" + WWW.EscapeURL (message));
+		Application.OpenURL(tweetUrl + "?text=" + WWW.EscapeURL (message));
 	}
 
 	public void OpenInstagram(){
