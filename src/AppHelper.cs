@@ -221,15 +221,9 @@ public class AppHelper : MonoBehaviour {
 		currentRedeemRequestValue = -1;
 		GeneralHelper.instance.ChangeText(textReferralDisclaimer, "Ajak teman anda untuk memakai aplikasi ini. Anda dan teman anda yang melakukan registrasi dengan kode ini akan masing-masing mendapat poin tambahan!");
 
-		int yr = 2015;
-		int mon = 10;
-		int day = 30;
-		float berapaDetik = (float)GeneralHelper.instance.DateTimeToUnixTimestamp(new DateTime(yr, mon, day, 0, 0, 0));
+		float berapaDetik = (float)GeneralHelper.instance.DateTimeToUnixTimestamp(new DateTime(2015, 10, 30, 0, 0, 0));
 
-		int yr2 = 2015;
-		int mon2 = 10;
-		int day2 = 29;
-		float berapaDetik2 = (float)GeneralHelper.instance.DateTimeToUnixTimestamp(new DateTime(yr2, mon2, day2, 0, 0, 0));
+		float berapaDetik2 = (float)GeneralHelper.instance.DateTimeToUnixTimestamp(new DateTime(2015, 10, 29, 0, 0, 0));
 
 		Debug.Log("===== DEVICE ID : "+SystemInfo.deviceUniqueIdentifier);
 
@@ -713,19 +707,19 @@ public class AppHelper : MonoBehaviour {
 		popupObjectButtonReload.SetActive(false);
 		popupObjectButtonCancel.SetActive(false);
 		popupTextCurrentPoints.gameObject.SetActive(true);
-		GeneralHelper.instance.ChangeText(popupTextCurrentPoints, GeneralHelper.instance.FormatDisplayValue((float)theCurPts)+" POIN");
+		GeneralHelper.instance.ChangeText(popupTextCurrentPoints, GeneralHelper.instance.FormatDisplayValue(theCurPts)+" POIN");
 		// A negative amount hides its line, so callers pass -1 for parts that do not apply. A
 		// share to Facebook and a tweet are sent only when both the pulsa amount and its point
 		// cost are 0 or more.
 		popupTextAddedPoints.gameObject.SetActive(theAddPts >= 0);
-		GeneralHelper.instance.ChangeText(popupTextAddedPoints, "Anda mendapat : "+GeneralHelper.instance.FormatDisplayValue((float)theAddPts)+" poin.");
+		GeneralHelper.instance.ChangeText(popupTextAddedPoints, "Anda mendapat : "+GeneralHelper.instance.FormatDisplayValue(theAddPts)+" poin.");
 		popupTextAddedPulsa.gameObject.SetActive(theAddPls >= 0 && theCostPls >= 0);
-		GeneralHelper.instance.ChangeText(popupTextAddedPulsa, "Anda berhasil menukarkan "+GeneralHelper.instance.FormatDisplayValue((float)theCostPls)+" poin untuk pulsa Rp. "+GeneralHelper.instance.FormatDisplayValue((float)theAddPls)+". Pulsa anda akan ditop up dalam waktu kurang dari 3 x 24 jam");
+		GeneralHelper.instance.ChangeText(popupTextAddedPulsa, "Anda berhasil menukarkan "+GeneralHelper.instance.FormatDisplayValue(theCostPls)+" poin untuk pulsa Rp. "+GeneralHelper.instance.FormatDisplayValue(theAddPls)+". Pulsa anda akan ditop up dalam waktu kurang dari 3 x 24 jam");
 
 
 		if(theAddPls >= 0 && theCostPls >= 0) {
-			string shareMessage = "Saya baru saja mendapat pulsa gratis sebanyak Rp. "+GeneralHelper.instance.FormatDisplayValue((float)theAddPls)+" dari aplikasi "+appName+". Yuk ikutan! Unduh aplikasinya sekarang juga di https://links.example/app";
-			string shareMessageTwitter = "Saya baru mendapat pulsa gratis sebanyak Rp. "+GeneralHelper.instance.FormatDisplayValue((float)theAddPls)+" dr @sample_wheel_id. Unduh aplikasinya di https://links.example/app";
+			string shareMessage = "Saya baru saja mendapat pulsa gratis sebanyak Rp. "+GeneralHelper.instance.FormatDisplayValue(theAddPls)+" dari aplikasi "+appName+". Yuk ikutan! Unduh aplikasinya sekarang juga di https://links.example/app";
+			string shareMessageTwitter = "Saya baru mendapat pulsa gratis sebanyak Rp. "+GeneralHelper.instance.FormatDisplayValue(theAddPls)+" dr @sample_wheel_id. Unduh aplikasinya di https://links.example/app";
 			FacebookManager.instance.PostMessageToFacebook(shareMessage);
 			DoTweet(shareMessageTwitter);
 		}
@@ -1006,10 +1000,10 @@ public class AppHelper : MonoBehaviour {
 	public void UpdateLeaderboardRank(int num, string pPicUrl) {
 	}
 
-	public void UpdateRank(int num, string theName, int theDist) {
+	public void UpdateRank(int num, string theName, int theScore) {
 		// num must be a valid index into all three rank arrays. An empty name hides that row.
 		GeneralHelper.instance.ChangeText(rankTextName[num], theName);
-		GeneralHelper.instance.ChangeText(rankTextTraveled[num], GeneralHelper.instance.FormatDisplayValue((float)theDist)+" poin");
+		GeneralHelper.instance.ChangeText(rankTextTraveled[num], GeneralHelper.instance.FormatDisplayValue(theScore)+" poin");
 		rankGameObject[num].SetActive(!string.IsNullOrEmpty(theName));
 	}
 
