@@ -117,9 +117,9 @@ public class UserHelper : MonoBehaviour
 			// ES2 addresses a single tag with the form file?tag=name.
 			string tag = fileName + "?tag=";
 			
-			string n5 = "u_fbid";
-			if(ES2.Exists(tag + n5)){
-				fbId = reader.Read<string>(n5);
+			string fbIdTag = "u_fbid";
+			if(ES2.Exists(tag + fbIdTag)){
+				fbId = reader.Read<string>(fbIdTag);
 			}
 		}
 	}
