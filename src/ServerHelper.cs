@@ -201,7 +201,7 @@ public class ServerHelper : MonoBehaviour {
 
 		if(user != null) {
 			// a star is due a day after the last one (in double, as a float loses the seconds)
-			AppHelper.instance.currentTimeRemainingToGetStar = (float)(user["lastStar"].AsDouble + 86400 - json["time"].AsDouble);
+			AppHelper.instance.currentTimeRemainingToGetStar = (float)(user["lastStar"].AsDouble + AppHelper.instance.maxTimeToGetStar - json["time"].AsDouble);
 		}
 		if(!string.IsNullOrEmpty(json["message"].Value)) {
 			AppHelper.instance.OpenWarningPopUpBox("INFO", json["message"].Value);

@@ -200,9 +200,9 @@ public class UserHelper : MonoBehaviour
 		// offset is 10.
 		AppHelper.instance.timeDiffServerAndLocal = AppHelper.instance.currentServerTime - (float)GeneralHelper.instance.DateTimeToUnixTimestamp(System.DateTime.UtcNow);
 
-		// A star is due one day (86400 s) after the last one. Earned at 1000 with a server time of
-		// 50000, that leaves 37400 s.
-		AppHelper.instance.currentTimeRemainingToGetStar = lastEarnedStar + 86400f - theServerTime;
+		// A star is due maxTimeToGetStar (a day, 86400 s) after the last one. Earned at 1000 with a
+		// server time of 50000, that leaves 37400 s.
+		AppHelper.instance.currentTimeRemainingToGetStar = lastEarnedStar + AppHelper.instance.maxTimeToGetStar - theServerTime;
 
 		AppHelper.instance.UpdateHeaderInfo ();
 
