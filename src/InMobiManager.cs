@@ -63,7 +63,7 @@ public class InMobiManager : MonoBehaviour {
 
 	private void initializeInMobiAds ()
 	{
-		InMobiPlugin inMobiPlugin = new InMobiPlugin(accountId);
+		new InMobiPlugin(accountId);
 	}
 
 	private void RequestBanner() {
@@ -252,8 +252,7 @@ public class InMobiManager : MonoBehaviour {
 
 	public void HandleAdInteraction(object sender, AdInteractionEventArgs args)
 	{
-		// The logged text names the dismiss event although this handles interaction.
-		print("HandleAdDismissed event received " + args.Message);
+		print("HandleAdInteraction event received " + args.Message);
 		// This event can happens only for interstitial created by ad template.
 		// args.Message could be "landingPageWillPresent","landingPageWillDismiss" or "landingPageInteraction"
 	}
@@ -317,16 +316,16 @@ public class InMobiManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Despite its names, the first two arguments are ad unit ids; an empty id turns that ad type
-	/// off in AdWrapperManager.
+	/// The first two arguments are ad unit ids; an empty id turns that ad type off in
+	/// AdWrapperManager.
 	/// </summary>
-	public void UpdateInmobiStatus(string theUseInmobiBanner, string theUseInmobiInterstitial, string theUseAdmobInmobi) {
-		Debug.Log ("=========||||||||| inmobibanner : " + theUseInmobiBanner + ", theUseInmobiInterstitial : " + theUseInmobiInterstitial + ", theUseAdmobInmobi : " + theUseAdmobInmobi);
+	public void UpdateInmobiStatus(string theInmobiBannerId, string theInmobiInterstitialId, string theUseAdmobInmobi) {
+		Debug.Log ("=========||||||||| inmobibanner : " + theInmobiBannerId + ", theInmobiInterstitialId : " + theInmobiInterstitialId + ", theUseAdmobInmobi : " + theUseAdmobInmobi);
 
-		bannerId = theUseInmobiBanner;
-		interstitialId = theUseInmobiInterstitial;
+		bannerId = theInmobiBannerId;
+		interstitialId = theInmobiInterstitialId;
 		if(AdWrapperManager.instance != null) {
-			AdWrapperManager.instance.useInterstitialInmobi = !string.IsNullOrEmpty(theUseInmobiInterstitial);
+			AdWrapperManager.instance.useInterstitialInmobi = !string.IsNullOrEmpty(theInmobiInterstitialId);
 			// Only the exact string "1" turns on using both AdMob and InMobi interstitials; any
 			// other value, including null, turns it off.
 			AdWrapperManager.instance.useInterstitialBothAdmobAndInmobi = string.Compare(theUseAdmobInmobi, "1") == 0;
