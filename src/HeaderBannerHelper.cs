@@ -115,9 +115,9 @@ public class HeaderBannerHelper : MonoBehaviour {
 				
 				// An empty logo shows the frame instead; a value containing "http" is downloaded,
 				// and anything else is used as a local sprite name.
-				bool haveBackgroundImage = !(string.IsNullOrEmpty(bannerContentList[itemHelperNum].logoImageUrl));
-				bannerItem.textureFrame.gameObject.SetActive(!haveBackgroundImage);
-				if (haveBackgroundImage) {
+				bool haveLogoImage = !(string.IsNullOrEmpty(bannerContentList[itemHelperNum].logoImageUrl));
+				bannerItem.textureFrame.gameObject.SetActive(!haveLogoImage);
+				if (haveLogoImage) {
 					if (bannerContentList[itemHelperNum].logoImageUrl.Contains("http")) {
 						bannerItem.spriteImageLocal.gameObject.SetActive (false);
 						bannerItem.spriteImage.gameObject.SetActive(true);
@@ -142,26 +142,26 @@ public class HeaderBannerHelper : MonoBehaviour {
 		if (bannerListArray != null) {
 			bannerContentList.Clear();
 			
-			for (int iii=0; iii<bannerListArray.Count; iii+=5) {
-				string actionName = bannerListArray[iii].Value;
-				string logoImageUrl = (string.Compare(bannerListArray[iii+1].Value, "n/a")==0) ? string.Empty : bannerListArray[iii+1].Value;
-				string title = (string.Compare(bannerListArray[iii+2].Value, "n/a")==0) ? string.Empty : bannerListArray[iii+2].Value;
-				string body = (string.Compare(bannerListArray[iii+3].Value, "n/a")==0) ? string.Empty : bannerListArray[iii+3].Value;
-				string webUrl = bannerListArray[iii+4].Value;
-				HeaderBannerContent bannerTemp = new HeaderBannerContent(0, webUrl, actionName, logoImageUrl, title, body, string.Empty);
+			for (int i=0; i<bannerListArray.Count; i+=5) {
+				string logoImageUrl = bannerListArray[i].Value;
+				string backgroundImageUrl = (string.Compare(bannerListArray[i+1].Value, "n/a")==0) ? string.Empty : bannerListArray[i+1].Value;
+				string title = (string.Compare(bannerListArray[i+2].Value, "n/a")==0) ? string.Empty : bannerListArray[i+2].Value;
+				string body = (string.Compare(bannerListArray[i+3].Value, "n/a")==0) ? string.Empty : bannerListArray[i+3].Value;
+				string webUrl = bannerListArray[i+4].Value;
+				HeaderBannerContent bannerTemp = new HeaderBannerContent(0, webUrl, logoImageUrl, backgroundImageUrl, title, body, string.Empty);
 				bannerContentList.Add(bannerTemp);
 			}
 			
 			//add list from ad
-			for (int iii=0; iii<AdWrapperManager.instance.adList.Count; iii++) {
-				AdHelper adHelper = AdWrapperManager.instance.adList[iii];
+			for (int i=0; i<AdWrapperManager.instance.adList.Count; i++) {
+				AdHelper adHelper = AdWrapperManager.instance.adList[i];
 				HeaderBannerContent bannerTemp = new HeaderBannerContent(0, adHelper.urlClick, 
 				                                                        adHelper.urlLogo, adHelper.urlBackground, adHelper.textTitle, adHelper.textBody, adHelper.textAction);
 				bannerContentList.Add(bannerTemp);
 			}
 			
-			for (int iii=0; iii<bannerContentObject.Length; iii++) {
-				UpdateBannerContent(bannerContentObject[iii], iii);
+			for (int i=0; i<bannerContentObject.Length; i++) {
+				UpdateBannerContent(bannerContentObject[i], i);
 			}
 		}
 	}
