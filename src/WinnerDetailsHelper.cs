@@ -171,7 +171,7 @@ public class WinnerDetailsHelper : MonoBehaviour
 
 			for(int i = 0; i < winnersListDouble.Count; i += 3)
             {
-                double winnerFinalBid = double.Parse(winnersListDouble[i].Value, CultureInfo.InvariantCulture);
+                double winnerEndDate = double.Parse(winnersListDouble[i].Value, CultureInfo.InvariantCulture);
 
                 string winnerPhone = "0" + winnersListDouble[i+1].Value;
                 if(winnerPhone.Length > 4)
@@ -189,7 +189,7 @@ public class WinnerDetailsHelper : MonoBehaviour
 					winnerName,
                     winnerPhone,
                         0,
-                        winnerFinalBid,
+                        winnerEndDate,
                         0,
                         string.Empty,
                         string.Empty,

@@ -8,33 +8,33 @@ public class WinnerWrapContent : UIWrapContent
 
 		ind = -ind;
 
-		int minIndex = 3;
+		int numWinners = 3;
 
 		if (WinnerDetailsHelper.instance != null && WinnerDetailsHelper.instance.winnersIsSet)
         {
-			minIndex = WinnerDetailsHelper.instance.winnersList.Count;
+			numWinners = WinnerDetailsHelper.instance.winnersList.Count;
 		}
 		
 		if(ind <= 0)
 		{
-			if(ind%minIndex == 0)
+			if(ind%numWinners == 0)
 			{
-				ind = minIndex;
+				ind = numWinners;
 			}
 			else
 			{
-				ind = (minIndex * (-ind/minIndex) + ind) + minIndex;
+				ind = (numWinners * (-ind/numWinners) + ind) + numWinners;
 			}
 		}
-		else if(ind > minIndex)
+		else if(ind > numWinners)
 		{
-			if(ind%minIndex == 0)
+			if(ind%numWinners == 0)
 			{
-				ind = minIndex;
+				ind = numWinners;
 			}
 			else
 			{
-				ind = ind - (minIndex*(ind/minIndex));
+				ind = ind - (numWinners*(ind/numWinners));
 			}
 		}
 
