@@ -120,7 +120,7 @@ public class AdmobManager : MonoBehaviour {
 		// Only the exact string "1" turns the top banner on. The flag is set after the top ads are
 		// rebuilt, so that rebuild runs under the previous setting.
 		useAdmobBannerTop = string.Compare( theUseAdmobBannerTop, "1" ) == 0;
-		Debug.Log("=========||||||||| use admob banner top : " + useAdmobBannerTop + ", blah  : " + theUseAdmobBannerTop);
+		Debug.Log("=========||||||||| use admob banner top : " + useAdmobBannerTop + ", theUseAdmobBannerTop : " + theUseAdmobBannerTop);
 	} // end
 
 	public void CreateBannerAndInterstitial() {
@@ -151,7 +151,7 @@ public class AdmobManager : MonoBehaviour {
 
 	public void RefreshBanner() {
 		bannerView.Show ();
-	} // fend
+	} // end
 	
 	public void HandleOnAdLoaded (object sender, EventArgs args) {
 		admobBannerLoaded = true;

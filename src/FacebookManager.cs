@@ -194,8 +194,6 @@ public class FacebookManager : MonoBehaviour
 
 	void MessagePostedToFacebook(IResult result) {
 
-		Texture2D FBImage = null;
-		string FBlink = string.Empty;
 		string FBerrorMessage = string.Empty;
 
 		if (!string.IsNullOrEmpty (result.Error)) {
@@ -211,8 +209,6 @@ public class FacebookManager : MonoBehaviour
 	/// </summary>
 	void FeedPostedToFacebook(IResult result) {
 
-		Texture2D FBImage = null;
-		string FBlink = string.Empty;
 		string FBerrorMessage = string.Empty;
 
 		if (!string.IsNullOrEmpty (result.Error)) {
