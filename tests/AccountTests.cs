@@ -1,4 +1,4 @@
-// Jobs 8 to 11 and 16 to 18: Info, Cart, winners, Facebook leaderboard, device change, rating, sharing.
+// Info, Cart, winners, Facebook leaderboard, device change, rating, sharing.
 using System;
 using System.IO;
 using System.Linq;

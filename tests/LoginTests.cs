@@ -1,4 +1,4 @@
-// Jobs 1 to 3: the start, the Facebook sign-in and the registration.
+// The start, the Facebook sign-in and the registration.
 using System.Globalization;
 using System.IO;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 12 to 14 and 19 to 23: banners, ads, social links, pop-ups, newsletter tools, token key, animations.
+// Banners, ads, social links, pop-ups, newsletter tools, token key, animations.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 4 to 7 and 15: the menus, the wheel of fortune, the video star, star regeneration and resync, the daily bonus.
+// The menus, the wheel of fortune, the video star, star regeneration and resync, the daily bonus.
 using System;
 using System.Globalization;
 using System.IO;
